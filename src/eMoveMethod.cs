@@ -1,0 +1,14 @@
+/// <summary>
+/// Path shapes for movement; the suffix names the plane and direction.
+/// </summary>
+public enum eMoveMethod
+{
+	LeftRight,
+	UpDown,
+	CircularXY_Clockwise,
+	CircularXY_CounterClockwise,
+	CircularXZ_Clockwise,
+	CircularXZ_CounterClockwise,
+	CircularYZ_Clockwise,
+	CircularYZ_CounterClockwise
+}
