@@ -7,7 +7,7 @@ namespace TorsaVo
 {
      public class ZNetwork : PersistentSingleton<ZNetwork>
      {
-        private string _serverUrl_dev = "http://203.0.113.10:18406/switcher?gameid={0}&channel={1}&version={2}&mno={3}";
+        public string _serverUrl_dev = "http://203.0.113.10:18406/switcher?gameid={0}&channel={1}&version={2}&mno={3}";
          // Use this for initialization
          void Start()
          {

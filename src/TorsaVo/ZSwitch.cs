@@ -156,9 +156,10 @@ namespace TorsaVo
             
             //banner
             showBannerTime = PlayerPrefs.GetString(KEY_SHOW_AD_BANNER_TIME, "0/0/0");
-            // int.Parse throws on a malformed stored value. Entries are appended, so calling
-            // InitData twice would grow the list past three.
+            // int.Parse throws on a malformed stored value. The list is cleared first, since
+            // InitData runs at every load of the game scene.
             string[] bannerTimes = showBannerTime.Split('/');
+            times.Clear();
             for (int i = 0; i < bannerTimes.Length; i++)
             {
                 times.Add(int.Parse(bannerTimes[i]));
