@@ -14,13 +14,6 @@ public class ScenePhrases : MonoBehaviour
 	void Awake() { Scenes.Phrases(GetComponent<LeanLocalization>()); }
 }
 
-// The scene's localized label (Lean's LeanLocalizedText): shows a phrase in the current language.
-public class LeanText : MonoBehaviour
-{
-	public string phrase;
-	void Start() { var s = LeanLocalization.GetTranslationText(phrase); if (s != null) GetComponent<Text>().text = s; }
-}
-
 public static class Scenes
 {
 	public static string Current { get { return Application.loadedLevelName; } }
@@ -68,11 +61,10 @@ public static class Scenes
 		t.text = text;
 		return t;
 	}
-	static Text Tx(string n, Transform p, string text, float x = 0, float y = 0, string phrase = null)
+	static Text Tx(string n, Transform p, string text, float x = 0, float y = 0)
 	{
 		var t = Add<Text>(R(n, p, x, y));
 		t.text = text;
-		if (phrase != null) Add<LeanText>(t.transform).phrase = phrase;
 		return t;
 	}
 	static Button Btn(string n, Transform p, UnityAction a, float x = 0, float y = 0)
@@ -338,7 +330,7 @@ public static class Scenes
 		m.gameUIs = game;
 		R("TouchArea", game).sizeDelta = new Vector2(1242, 2208);
 		Btn("Pause", game, m.PauseButtonTapped, 500, 1000);
-		m.hintWord = Tx("Hint", game, "Tap to jump!", 0, -700, "TAP_HINT");
+		m.hintWord = Tx("Hint", game, "Tap to jump!", 0, -700);
 
 		// pause
 		var pause = Layer("PauseLayer", u);
@@ -370,7 +362,7 @@ public static class Scenes
 		Btn("Facebook", about, m.FacebookButtonTapped, -200, 0);
 		Btn("Twitter", about, m.TwitterButtonTapped, 0, 0);
 		m.weiboButton = Btn("Weibo", about, m.WeiboButtonTapped, 200, 0).transform;
-		Tx("AboutText", about, "Thanks for playing!", 0, 300, "ABOUT_US");
+		Tx("AboutText", about, "Thanks for playing!", 0, 300);
 
 		// end page
 		var end = Layer("EndPage", u);
@@ -423,7 +415,7 @@ public static class Scenes
 		var smb = Off(R("ShopMissionBar", shop, 0, -500));
 		Tx("ShopMissionText", smb, "");
 		m.shopMissionDesBar = smb;
-		m.specialCatInfo = Tx("SpecialCatInfo", shop, "A special cat with its own sparkle.", 0, -150, "SPECIAL_CAT");
+		m.specialCatInfo = Tx("SpecialCatInfo", shop, "A special cat with its own sparkle.", 0, -150);
 		Off(m.specialCatInfo.transform);
 		var andr = R("AndroidShop", shop, 0, -800);
 		m.androidShop = andr.gameObject;
@@ -510,9 +502,6 @@ public static class Scenes
 		P(l, "Mission:", "Mission: ", "任务：");
 		P(l, "Open Christmas Gift!", "Open Christmas Gift!", "打开圣诞礼物！");
 		P(l, "Wait until Christmas to get a present!", "Wait until Christmas to get a present!", "等到圣诞节才能领取礼物！");
-		P(l, "TAP_HINT", "Tap to jump!", "点击跳跃！");
-		P(l, "ABOUT_US", "Thanks for playing!", "感谢游玩！");
-		P(l, "SPECIAL_CAT", "A special cat with its own sparkle.", "特别的猫，自带闪光特效。");
 		// cat names (RKLogicManager's phrase keys) and mission texts
 		string[] zh = { "小猫咪", "招财猫", "虎斑猫", "橘猫", "雪球", "影子", "三花猫", "暹罗猫", "波斯猫", "水手猫",
 			"海盗猫", "厨师猫", "忍者猫", "宇航员猫", "圣诞猫", "国王猫", "火焰猫", "冰霜猫", "雷电猫" };

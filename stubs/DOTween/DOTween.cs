@@ -5,7 +5,7 @@ using UnityEngine;
 namespace DG.Tweening
 {
 	public delegate void TweenCallback();
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InBack, OutBack }
+	public enum Ease { Linear, InSine, OutSine, OutQuad, InBack, OutBack }
 	public enum LoopType { Restart, Yoyo }
 
 	public class Tween
@@ -66,9 +66,6 @@ namespace DG.Tweening
 				case Ease.Linear: return p;
 				case Ease.InSine: return 1f - (float)System.Math.Cos(p * h);
 				case Ease.OutSine: return (float)System.Math.Sin(p * h);
-				case Ease.InOutSine: return 0.5f * (1f - (float)System.Math.Cos(p * 2 * h));
-				case Ease.InQuad: return p * p;
-				case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
 				case Ease.InBack: return p * p * ((s + 1) * p - s);
 				case Ease.OutBack: p -= 1; return p * p * ((s + 1) * p + s) + 1;
 				default: return p * (2 - p); // OutQuad
@@ -147,7 +144,7 @@ namespace DG.Tweening
 		public static T SetEase<T>(this T t, Ease e) where T : Tween { t.ease = e; return t; }
 		public static T SetDelay<T>(this T t, float d) where T : Tween { t.delay = t.delayLeft = d; return t; }
 		public static T SetLoops<T>(this T t, int loops, LoopType type = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = type; return t; }
-		public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
+		public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback cb) where T : Tween { t.onComplete = cb; return t; }
 		// Jumps to the given value at once and tweens back to the current one.

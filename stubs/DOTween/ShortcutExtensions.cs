@@ -21,7 +21,7 @@ namespace DG.Tweening
 		public static Tweener DOScale(this Transform t, float end, float d) { return t.DOScale(new Vector3(end, end, end), d); }
 		public static Tweener DOScale(this Transform t, Vector3 end, float d) { return To(t, () => F(t.localScale), v => t.localScale = V(v), F(end), d); }
 		public static Tweener DOMove(this Transform t, Vector3 end, float d, bool snapping = false) { return To(t, () => F(t.position), v => t.position = V(v), F(end), d); }
-		public static Tweener DOMoveY(this Transform t, float end, float d, bool snapping = false)
+		public static Tweener DOMoveY(this Transform t, float end, float d)
 		{
 			return To(t, () => F(t.position.y), v => { var p = t.position; p.y = v[0]; t.position = p; }, F(end), d);
 		}
@@ -34,7 +34,7 @@ namespace DG.Tweening
 			return To(t, () => F(t.localPosition.y), v => { var p = t.localPosition; p.y = v[0]; t.localPosition = p; }, F(end), d);
 		}
 		// numJumps arcs of height jumpPower (in local y) on the way to end.
-		public static Sequence DOLocalJump(this Transform t, Vector3 end, float jumpPower, int numJumps, float d, bool snapping = false)
+		public static Sequence DOLocalJump(this Transform t, Vector3 end, float jumpPower, int numJumps, float d)
 		{
 			var s = new Sequence();
 			s.ease = Ease.Linear;
@@ -49,15 +49,13 @@ namespace DG.Tweening
 
 		public static Tweener DOFade(this CanvasGroup g, float end, float d) { return To(g, () => F(g.alpha), v => g.alpha = v[0], F(end), d); }
 		public static Tweener DOFade(this Graphic g, float end, float d) { return To(g, () => F(g.color.a), v => g.color = A(g.color, v[0]), F(end), d); }
-		public static Tweener DOColor(this Graphic g, Color end, float d) { return To(g, () => F(g.color), v => g.color = C(v), F(end), d); }
-		public static Tweener DOFade(this SpriteRenderer r, float end, float d) { return To(r, () => F(r.color.a), v => r.color = A(r.color, v[0]), F(end), d); }
 		public static Tweener DOColor(this SpriteRenderer r, Color end, float d) { return To(r, () => F(r.color), v => r.color = C(v), F(end), d); }
 		public static Tweener DOFade(this tk2dBaseSprite s, float end, float d) { return To(s, () => F(s.color.a), v => s.color = A(s.color, v[0]), F(end), d); }
 		public static Tweener DOColor(this tk2dBaseSprite s, Color end, float d) { return To(s, () => F(s.color), v => s.color = C(v), F(end), d); }
 
 		public static Tweener DOOrthoSize(this Camera c, float end, float d) { return To(c, () => F(c.orthographicSize), v => c.orthographicSize = v[0], F(end), d); }
 		// Random offsets (x, y) shrinking to nothing, ending where it started.
-		public static Tweener DOShakePosition(this Camera c, float d, float strength = 3f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+		public static Tweener DOShakePosition(this Camera c, float d, float strength = 3f, int vibrato = 10, float randomness = 90f)
 		{
 			Transform t = c.transform;
 			Vector3 start = Vector3.zero;
@@ -65,7 +63,7 @@ namespace DG.Tweening
 			tw.ease = Ease.Linear; tw.target = c; tw.hasTarget = true; tw.duration = d;
 			tw.capture = () => start = t.position;
 			tw.apply = f => {
-				float k = f >= 1f ? 0f : strength * (fadeOut ? 1f - f : 1f);
+				float k = f >= 1f ? 0f : strength * (1f - f);
 				t.position = new Vector3(start.x + Random.Range(-k, k), start.y + Random.Range(-k, k), start.z);
 			};
 			return DOTween.Add(tw);

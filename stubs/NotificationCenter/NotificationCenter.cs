@@ -3,15 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class Notification
-{
-	public Component sender;
-	public string name;
-	public Hashtable data;
-
-	public Notification(Component aSender, string aName) : this(aSender, aName, null) { }
-	public Notification(Component aSender, string aName, Hashtable aData) { sender = aSender; name = aName; data = aData; }
-}
+public class Notification { }
 
 public class NotificationCenter
 {
@@ -37,7 +29,7 @@ public class NotificationCenter
 		List<Component> list;
 		if (!observers.TryGetValue(aName, out list)) return;
 		list.RemoveAll(o => o == null); // destroyed observers are dropped
-		var n = new Notification(aSender, aName, aData);
+		var n = new Notification();
 		foreach (var o in list.ToArray())
 			if (o != null) o.SendMessage(aName, n, SendMessageOptions.DontRequireReceiver);
 	}

@@ -19,27 +19,17 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		// Orthographic view centred on the camera's position.
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			var p = transform.position;
-			return new Vector3(p.x + (v.x - 0.5f) * 2f * orthographicSize * aspect, p.y + (v.y - 0.5f) * 2f * orthographicSize, p.z + v.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z)); }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		public Vector3 size = new Vector3(1, 1, 0);
 		public Bounds bounds { get { var s = Vector3.Scale(size, transform.lossyScale); return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))); } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite;
 		public Color color = Color.white;
 	}
 
@@ -51,26 +41,20 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true;
+		public bool interactable = true;
 	}
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public bool Play() { isPlaying = true; return true; }
-		public void Stop() { isPlaying = false; }
+		public bool Play() { return true; }
 	}
 	public class ParticleSystem : Component
 	{
 		public float emissionRate = 10f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
 		public AudioClip(string name) { this.name = name; }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip(name); }
 	}
@@ -79,10 +63,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
+		public void Play() { }
+		public void Stop() { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (clip != null) Host.Log("sound " + clip.name); }
 	}
 	public class AudioListener : Behaviour
@@ -90,16 +72,12 @@ namespace UnityEngine
 		public static float volume = 1f;
 	}
 
-	public class Collider2D : Behaviour
-	{
-		public bool isTrigger;
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-	}
+	public class Collider2D : Behaviour { }
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 offset;
 		public Vector2 size = Vector2.one;
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
@@ -115,20 +93,17 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public class Texture2D : Texture
 	{
-		public byte[] bytes;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		// Keeps the bytes; the size comes from a PNG IHDR or a JPEG SOF header.
+		// The size comes from a PNG IHDR or a JPEG SOF header.
 		public bool LoadImage(byte[] data)
 		{
 			if (data == null) return false;
 			Func<int, int> u16 = i => data[i] << 8 | data[i + 1];
 			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
 			{
-				bytes = data; width = u16(16) << 16 | u16(18); height = u16(20) << 16 | u16(22);
+				width = u16(16) << 16 | u16(18); height = u16(20) << 16 | u16(22);
 				return true;
 			}
 			if (data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
@@ -138,7 +113,7 @@ namespace UnityEngine
 					if (m == 0xFF) { i++; continue; }
 					if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
 					{
-						bytes = data; height = u16(i + 5); width = u16(i + 7);
+						height = u16(i + 5); width = u16(i + 7);
 						return true;
 					}
 					if (m == 0xD8 || m == 0x01 || (m >= 0xD0 && m <= 0xD7)) { i += 2; continue; }
@@ -149,16 +124,9 @@ namespace UnityEngine
 	}
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture != null ? texture.name : "" }; }
 	}
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Shader : Object { }
 	public class Mesh : Object { }
-	public class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-	}
+	public class Font : Object { }
 }

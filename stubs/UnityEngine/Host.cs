@@ -48,15 +48,15 @@ namespace UnityEngine
 		public static void PressKey(KeyCode k) { Input.pendKeys.Add(k); }
 		public static void PressMouse() { Input.pendMouse = true; }
 
-		public static void Run(float seconds, float dt = 1f / 60f)
+		public static void Run(float seconds)
 		{
-			if (dt <= 0) throw new ArgumentException("dt must be > 0");
 			double end = UT + seconds - 1e-6;
-			while (UT < end) Step(dt);
+			while (UT < end) Step();
 		}
 
-		public static void Step(float dt = 1f / 60f)
+		public static void Step()
 		{
+			const float dt = 1f / 60f;
 			inFrame = true;
 			try
 			{

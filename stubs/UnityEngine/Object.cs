@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Object
@@ -21,14 +21,11 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return Alive(o); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null || o is Object) && this == (Object)o; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Host.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null); }
 		public static void Destroy(Object obj) { Host.Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { Host.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var g = target as GameObject ?? (target as Component)?.gameObject;
@@ -59,7 +56,6 @@ namespace UnityEngine
 			Host.live.Add(this);
 			foreach (var t in components) AddComponent(t);
 		}
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)comps[0]; } }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { for (var t = transform; t != null; t = t.par) if (!t.go.self) return false; return true; } }
@@ -88,21 +84,19 @@ namespace UnityEngine
 			foreach (var c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			var a = GetComponentsInChildren<T>(includeInactive);
+			var a = GetComponentsInChildren<T>();
 			return a.Length > 0 ? a[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			var r = new List<T>();
-			Host.Walk(this, g => { foreach (var c in g.comps) if (!c.destroyed && c is T) r.Add((T)(object)c); }, !includeInactive);
+			Host.Walk(this, g => { foreach (var c in g.comps) if (!c.destroyed && c is T) r.Add((T)(object)c); }, true);
 			return r.ToArray();
 		}
-		public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in comps) if (!c.destroyed && c is T) r.Add((T)(object)c); return r.ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -137,15 +131,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
 	}
@@ -166,7 +154,6 @@ namespace UnityEngine
 				else if (!value && onEn) { onEn = false; Host.Call(this, "OnDisable"); }
 			}
 		}
-		public bool isActiveAndEnabled { get { return _en && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -178,24 +165,17 @@ namespace UnityEngine
 			return Host.StartCo(this, routine);
 		}
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.cos) if (c.routine == routine && ReferenceEquals(c.owner, this)) Host.Stop(c); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) Host.Stop(routine); }
-		public void StopAllCoroutines() { foreach (var c in Host.cos) if (ReferenceEquals(c.owner, this)) Host.Stop(c); }
-		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Inv { mb = this, name = methodName, at = Host.T + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.invokes.Add(new Host.Inv { mb = this, name = methodName, at = Host.T + time, rate = repeatRate }); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(i => ReferenceEquals(i.mb, this)); }
 		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => ReferenceEquals(i.mb, this) && i.name == methodName); }
-		public bool IsInvoking(string methodName) { return Host.invokes.Exists(i => ReferenceEquals(i.mb, this) && i.name == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform par;
 		internal List<Transform> kids = new List<Transform>();
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
-		public Quaternion rotation { get; set; } = Quaternion.identity;
 		public Vector3 lossyScale { get { return par == null ? localScale : Vector3.Scale(par.lossyScale, localScale); } }
 		public Vector3 position
 		{
@@ -256,19 +236,16 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+		public Vector3 anchoredPosition3D { set { localPosition = value; } }
 		public Vector2 sizeDelta { get; set; }
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 	public sealed class Coroutine : YieldInstruction
 	{

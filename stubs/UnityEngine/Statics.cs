@@ -14,16 +14,14 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 		public static float time { get { return (float)Host.T; } }
-		public static float unscaledTime { get { return (float)Host.UT; } }
 		public static float realtimeSinceStartup { get { return (float)Host.UT; } }
 		public static int frameCount { get; internal set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+		Escape = 27,
+		Alpha1 = 49, Alpha2
 	}
 
 	// What the host pressed holds for exactly one frame.
@@ -31,7 +29,6 @@ namespace UnityEngine
 	{
 		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), pendKeys = new HashSet<KeyCode>();
 		internal static bool mouse, pendMouse;
-		public static Vector3 mousePosition { get; set; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouse; }
@@ -39,22 +36,21 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1242;
-		public static int height { get; set; } = 2208;
+		public static int width { get; } = 1242;
+		public static int height { get; } = 2208;
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
 
 	public static class Application
 	{
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get { return Host.SceneName(loadedLevel); } }
 		public static void LoadLevel(int index) { Host.LoadLevel(index); }
-		public static void LoadLevel(string name) { Host.LoadLevel(Host.SceneIndex(name)); }
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
 			var op = new AsyncOperation { level = index };
@@ -80,15 +76,10 @@ namespace UnityEngine
 		internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
 		static T Get<T>(string key, T def) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : def; }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Debug
@@ -97,28 +88,24 @@ namespace UnityEngine
 		public static void Log(object message) { Host.Log(S(message)); }
 		public static void LogWarning(object message) { Host.Log(S(message)); }
 		public static void LogError(object message) { Host.Log(S(message)); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 	}
 
 	// The GET runs at once, in the constructor (10 s timeout).
 	public class WWW : CustomYieldInstruction
 	{
-		public readonly string url;
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
-		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
 		public WWW(string url)
 		{
-			this.url = url;
 			text = "";
 			// a client a request, so no kept-alive connection outlives the server
 			try
 			{
 				using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 				var r = client.GetAsync(url).GetAwaiter().GetResult();
-				bytes = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+				var bytes = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 				text = System.Text.Encoding.UTF8.GetString(bytes);
 				if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
 			}
@@ -127,7 +114,7 @@ namespace UnityEngine
 	}
 
 	// No Java VM here: each call is printed.
-	public class AndroidJavaClass : IDisposable
+	public class AndroidJavaClass
 	{
 		readonly string className;
 		public AndroidJavaClass(string className) { this.className = className; }
@@ -135,6 +122,5 @@ namespace UnityEngine
 		{
 			Host.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
 		}
-		public void Dispose() { }
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
 	}
 }
@@ -28,8 +26,6 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public Font font;
-		public int fontSize = 14;
 	}
 	public class Image : Graphic
 	{
@@ -51,7 +47,7 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
-		public bool inertia = true, horizontal = true, vertical = true;
+		public bool inertia = true, horizontal = true;
 		public float elasticity = 0.1f;
 	}
 }

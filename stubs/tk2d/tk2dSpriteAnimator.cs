@@ -23,7 +23,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	int last; // last frame reached
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return clip; } }
-	public bool Playing { get { return playing; } }
 
 	// Starts the clip from frame 0 and shows the sprite of the clip's name.
 	public void Play(string name)
