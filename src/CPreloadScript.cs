@@ -36,6 +36,7 @@ public class CPreloadScript : MonoBehaviour {
 				text.text = "LOADING..." + displayProgress + "%";
 				yield return new WaitForEndOfFrame();
 			}
+			yield return new WaitForEndOfFrame();
 		}
 		
 		text.text = "LOADING...100%";

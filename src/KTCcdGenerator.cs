@@ -55,10 +55,10 @@ public class KTCcdGenerator : MonoBehaviour
             }
             cc.transform.position = p;
             // A left mover is removed once x is below bsXLeft - 2 (-11.49); a right mover once x
-            // is above bsXRight - 2 (10.86).
+            // is above bsXRight + 2 (14.86).
             if (p.x < bsXLeft - 2f && !cc.directionToRight)
                 toremove.Add(c);
-            if (p.x > bsXRight - 2f && cc.directionToRight)
+            if (p.x > bsXRight + 2f && cc.directionToRight)
                 toremove.Add(c);
         }
         for (int i = 0; i < toremove.Count; i++)

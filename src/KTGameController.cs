@@ -180,10 +180,11 @@ public class KTGameController : MonoBehaviour {
 	int currentLV =0;
 	bool hasStarted = false;
 	bool isDying=false;
+	Coroutine jumpRoutine;
 	public void JumpButtonTapped(){
 		
 		if (hero.isJumping == false) {
-			StartCoroutine (Jump());
+			jumpRoutine = StartCoroutine (Jump());
 		}
 		
 	}
@@ -739,7 +740,7 @@ public class KTGameController : MonoBehaviour {
 					{
 						// A raised spike outside the chosen set retracts behind the paddles (order
 						// 5) and stops colliding.
-						if(i!=index && an.CurrentClip!=null && an.CurrentClip.name == blockUpIdleStr)
+						if(!l.Contains(i) && an.CurrentClip!=null && an.CurrentClip.name == blockUpIdleStr)
 						{
 							an.Play(blockDownStr);
 							sp.GetComponent<Renderer>().sortingOrder=5;
@@ -945,7 +946,7 @@ public class KTGameController : MonoBehaviour {
 		if (nextMovePaddle != null) {
 			nextMovePaddle.DOKill ();
 		}
-		StopCoroutine (Jump ());
+		StopCoroutine (jumpRoutine);
 		
 		// The spike death sequence runs once, even if several spikes are hit.
 		if (isRipDropping == false) {

@@ -41,8 +41,8 @@ public class ROConfirmController : MonoBehaviour {
 			}
 		}
 		else {
+			rejectTran.gameObject.SetActive( false );
 			if( shouldSetPosition ) {
-				rejectTran.gameObject.SetActive( false );
 				confirmTran.localPosition = new Vector3( 0, -390.45f, 0 );
 			}
 		}

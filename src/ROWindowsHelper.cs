@@ -224,8 +224,9 @@ public class ROWindowsHelper : MonoBehaviour {
 		loadingWindow.SetParent(transform);
 		loadingWindow.localScale = new Vector3(1, 1, 1);
 		SpriteRenderer loadingCircle = loadingWindow.GetComponentInChildren<SpriteRenderer>();
-		// Sprite renderers sort separately from UI canvases, so the spinner gets its own order.
-		loadingCircle.sortingOrder = 51;
+		// Sprite renderers sort separately from UI canvases, so the spinner gets its own order,
+		// above the window's 150 and its backdrop's 149.
+		loadingCircle.sortingOrder = 151;
 		getInstance().ShowMenuAndLayBlackLayerNoAnimation(loadingWindow, 150);
 		// Re-zeroed after reparenting, since SetParent keeps world position by default.
 		loadingWindow.GetComponent<RectTransform>().localPosition = Vector3.zero;

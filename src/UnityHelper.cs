@@ -211,14 +211,14 @@ public class UnityHelper : MonoBehaviour
 	#region 通知
 	public void Update ()
 	{
-		// Keys 1 and 2 trigger exit and inject the channel "zy003" on any build where this Update
-		// runs.
+		// Key 1 triggers exit on any build where this Update runs; key 2 injects the channel
+		// "zy003" in development builds only.
 		if (Input.GetKeyDown (KeyCode.Alpha1)) {
 			Unity_ExitApp ();
 
 		}
 		
-		if (Input.GetKeyDown (KeyCode.Alpha2)) {
+		if (UnityEngine.Debug.isDebugBuild && Input.GetKeyDown (KeyCode.Alpha2)) {
 			Unity_GetChannelIDCallBack ("zy003");
 		}
 	}

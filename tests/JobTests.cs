@@ -67,8 +67,11 @@ public class JobTests : Play
 		Assert.True(Logged("level to 1"));
 		Assert.True(Game.bombField.gameObject.activeSelf);
 		Assert.Equal(1, Game.bombNum);
+		int score = Game.gameScore;
 		Jump("spike");
 		Host.Run(3.5f);
+		// the spike ends the jump: no landing, no point
+		Assert.Equal(score, Game.gameScore);
 		Assert.True(Game.isRipDropping);
 		Assert.True(Game.gameEnded);
 		Assert.True(UI.endPage.gameObject.activeSelf);
@@ -281,6 +284,14 @@ public class JobTests : Play
 		float sx = scroll.transform.GetChild(0).localPosition.x;
 		Host.Run(2f);
 		Assert.NotEqual(x, fish.position.x);
+		// a right mover near the right edge is still on screen; it goes once past the edge
+		fish.GetComponent<KTCCd>().directionToRight = true;
+		fish.position = new Vector3(11f, fish.position.y, 0);
+		Host.Run(0.1f);
+		Assert.True(fish != null);
+		fish.position = new Vector3(14.9f, fish.position.y, 0);
+		Host.Run(0.1f);
+		Assert.True(fish == null);
 		Assert.NotEqual(sx, scroll.transform.GetChild(0).localPosition.x);
 		Assert.Contains("FPS:", Screen());
 		Assert.Equal(60, Mathf.RoundToInt(float.Parse(Object.FindObjectOfType<KTFPS>().showFPS.text.Substring(4), System.Globalization.CultureInfo.InvariantCulture)));

@@ -47,7 +47,24 @@ public class RuleTests : Play
 			}
 			if (hit == 11) { Host.Run(0.5f); Assert.Equal(1, Raised()); }
 		}
+		// a raised spike that is chosen again stays up, beside the others that rise
+		Host.Run(0.5f);
+		Game.bombNum = 1;
+		Game.UpdateBombField();
+		Host.Run(0.5f);
+		Assert.Equal(1, Raised());
+		Game.bombNum = Game.bombField.childCount;
+		Game.UpdateBombField();
+		Assert.Equal(Game.bombField.childCount, Raised());
+		Assert.Equal(1, Clips("block_up_idle"));
 		Assert.Equal(new[] { 10, 20, 40, 70 }, levels);
+	}
+
+	int Clips(string clip)
+	{
+		int n = 0;
+		foreach (Transform s in Game.bombField) if (s.GetChild(0).GetComponent<tk2dSpriteAnimator>().CurrentClip.name == clip) n++;
+		return n;
 	}
 
 	int Raised()

@@ -46,11 +46,11 @@ namespace TorsaVo
                  string res = www.text;
                  if (res != null && res.Length > 0)
                  {
-                     // A body that is not a JSON object makes requests null, and the next line
-                     // then throws.
+                     // A body that is not a JSON object makes requests null and leaves retCode
+                     // empty.
                      Dictionary<string,object> requests = Json.Deserialize(res) as Dictionary<string,object>;
                      string retCode = string.Empty;
-                     if(requests.ContainsKey("code"))
+                     if(requests != null && requests.ContainsKey("code"))
                          retCode = requests["code"].ToString();
                      // A missing "code" leaves retCode empty, so the reply is treated as a failure
                      // and ignored.

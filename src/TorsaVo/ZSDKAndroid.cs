@@ -22,10 +22,12 @@ namespace TorsaVo
             Debug.LogError("Unity 调用了 " + funcName + "接口" + param);
             try
             {
-                AndroidJavaClass jc = new AndroidJavaClass(SDK_JAVA_CLASS + className);
-                if (jc != null)
+                using (AndroidJavaClass jc = new AndroidJavaClass(SDK_JAVA_CLASS + className))
                 {
-                    jc.CallStatic(funcName, obj);
+                    if (jc != null)
+                    {
+                        jc.CallStatic(funcName, obj);
+                    }
                 }
             }
             catch (Exception e)

@@ -164,7 +164,7 @@ namespace UnityEngine
 			if (!go.activeInHierarchy) { Host.Log("Coroutine couldn't be started because the game object '" + name + "' is inactive!"); return null; }
 			return Host.StartCo(this, routine);
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.cos) if (c.routine == routine && ReferenceEquals(c.owner, this)) Host.Stop(c); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null && ReferenceEquals(routine.owner, this)) Host.Stop(routine); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.invokes.Add(new Host.Inv { mb = this, name = methodName, at = Host.T + time, rate = repeatRate }); }
 		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => ReferenceEquals(i.mb, this) && i.name == methodName); }
 		public static void print(object message) { Debug.Log(message); }

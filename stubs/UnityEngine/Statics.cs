@@ -88,6 +88,7 @@ namespace UnityEngine
 		public static void Log(object message) { Host.Log(S(message)); }
 		public static void LogWarning(object message) { Host.Log(S(message)); }
 		public static void LogError(object message) { Host.Log(S(message)); }
+		public static bool isDebugBuild { get { return false; } } // the host runs as a release build
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 	}
 
@@ -114,7 +115,7 @@ namespace UnityEngine
 	}
 
 	// No Java VM here: each call is printed.
-	public class AndroidJavaClass
+	public class AndroidJavaClass : IDisposable
 	{
 		readonly string className;
 		public AndroidJavaClass(string className) { this.className = className; }
@@ -122,5 +123,6 @@ namespace UnityEngine
 		{
 			Host.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
 		}
+		public void Dispose() { }
 	}
 }
