@@ -14,10 +14,10 @@ public class CPreloadScript : MonoBehaviour {
 		// Sets quality level 3 before loading, so the check on the opening image below sees that
 		// level.
 		QualitySettings.SetQualityLevel( 3, false );
-		StartCoroutine(LoadScrene());
+		StartCoroutine(LoadScene());
 	}
 	
-	IEnumerator LoadScrene()
+	IEnumerator LoadScene()
 	{
 		int displayProgress = 0;
 		int toProgress = 0;

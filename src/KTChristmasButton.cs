@@ -60,7 +60,7 @@ public class KTChristmasButton : MonoBehaviour
         System.TimeSpan s = c - n;
         string day = "d:";
         string hour = "h:";
-        string minus = "m:";
+        string minute = "m:";
         string sec = "s";
         int openedC = PlayerPrefs.GetInt("openedC", 0);
         // Order matters: an opened gift or active holiday mode shows the switch sprites before the
@@ -89,19 +89,19 @@ public class KTChristmasButton : MonoBehaviour
             {
                 str += (s.Days <= 9 ? "0" + s.Days : s.Days + "") + day;
                 str += (s.Hours <= 9 ? "0" + s.Hours : s.Hours + "") + hour;
-                str += (s.Minutes <= 9 ? "0" + s.Minutes : s.Minutes + "") + minus;
+                str += (s.Minutes <= 9 ? "0" + s.Minutes : s.Minutes + "") + minute;
                 str += (s.Seconds <= 9 ? "0" + s.Seconds : s.Seconds + "") + sec;
             }
             else if (s.Hours > 0)
             {
                 str += ( s.Hours <= 9 ? "0" + s.Hours : s.Hours + "") + hour;
-                str += (s.Minutes <= 9 ? "0" + s.Minutes : s.Minutes + "") + minus;
+                str += (s.Minutes <= 9 ? "0" + s.Minutes : s.Minutes + "") + minute;
                 str += (s.Seconds <= 9 ? "0" + s.Seconds : s.Seconds + "") + sec;
             }
             else
             {
 
-                str += (s.Minutes <= 9 ? "0" + s.Minutes : s.Minutes + "") + minus;
+                str += (s.Minutes <= 9 ? "0" + s.Minutes : s.Minutes + "") + minute;
                 str += (s.Seconds <= 9 ? "0" + s.Seconds : s.Seconds + "") + sec;
             }
             countingText.text = str;

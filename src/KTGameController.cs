@@ -28,7 +28,7 @@ public class KTGameController : MonoBehaviour {
 	public static KTGameController Instance;
 	void Awake(){
 		Instance = this;
-		PersistentSingleton<RKLogicManager>.Instance.UpadteLanguage ();
+		PersistentSingleton<RKLogicManager>.Instance.UpdateLanguage ();
 	}
 	public void UpdateBGM(){
 		ROMusicSource.Instance.audioSource.clip = KTGameController.Instance.audio_open;
@@ -48,7 +48,7 @@ public class KTGameController : MonoBehaviour {
 		if (ROMusicSource.Instance.audioSource.clip == null) {
 			UpdateBGM ();
 		}
-		PersistentSingleton<RKLogicManager>.Instance.UpadteLanguage();
+		PersistentSingleton<RKLogicManager>.Instance.UpdateLanguage();
 		// The integer range gives 0, 1 or 2, which selects backgrounds scene01 to scene03. The
 		// holiday theme overrides this with scene04.
 		styleIndex = Random.Range (0, 3);
@@ -106,8 +106,8 @@ public class KTGameController : MonoBehaviour {
 		} else {
 			AudioListener.volume=0;
 		}
-		soundOff = PlayerPrefs.GetInt (RKLogicManager.USER_MUSIC_OFF, 0);
-		if (soundOff != 1) {
+		int musicOff = PlayerPrefs.GetInt (RKLogicManager.USER_MUSIC_OFF, 0);
+		if (musicOff != 1) {
 			ROMusicSource.Instance.audioSource.volume=0.4f;
 		} else {
 			ROMusicSource.Instance.audioSource.volume=0;
@@ -230,18 +230,18 @@ public class KTGameController : MonoBehaviour {
 				gameCam.GetComponent<Camera>().DOOrthoSize (gameCam.GetComponent<RKGameCamera> ().originalOrthSize, 0.2f);
 			});
 		float time = 0.15f;
-		Vector3 tarGetPos = new Vector3 (0, 0, 0);
+		Vector3 targetPos = new Vector3 (0, 0, 0);
 		
-		tarGetPos.x = hero.transform.position.x;
+		targetPos.x = hero.transform.position.x;
 		bool toUp = true;
 		// The sign of the hero's world y picks the row: below zero it is on the bottom row and
 		// jumps to the top row, otherwise it jumps down.
 		if (hero.transform.position.y < 0) {
-			tarGetPos.y = upLine.transform.position.y;
-			tarGetPos.y -= 0.2f;
+			targetPos.y = upLine.transform.position.y;
+			targetPos.y -= 0.2f;
 		} else {
 			toUp = false;
-			tarGetPos.y = bottomLine.transform.position.y;
+			targetPos.y = bottomLine.transform.position.y;
 		}
 		
 		hero.isJumping = true;
@@ -256,10 +256,10 @@ public class KTGameController : MonoBehaviour {
 		if(toUp)
 		{
 			
-			tarGetPos.y += hero.GetComponent<BoxCollider2D>().bounds.extents.y;
+			targetPos.y += hero.GetComponent<BoxCollider2D>().bounds.extents.y;
 
 			Rect checkRect = new Rect();
-			checkRect.center = tarGetPos;
+			checkRect.center = targetPos;
 			checkRect.size = new Vector2(sz, 0.7f);
 			// Shifts the probe to lead the moving row by 30% of the distance it travels during the
 			// jump. With speed 5 and time 0.15 the offset is 0.4 - 0.225 = 0.175 to the left.
@@ -270,9 +270,9 @@ public class KTGameController : MonoBehaviour {
 		}
 		else
 		{
-			tarGetPos.y += hero.GetComponent<BoxCollider2D>().bounds.extents.y;
+			targetPos.y += hero.GetComponent<BoxCollider2D>().bounds.extents.y;
 			Rect checkRect = new Rect();
-			checkRect.center = tarGetPos;
+			checkRect.center = targetPos;
 			checkRect.size = new Vector2(sz, 0.7f);
 			// The downward probe uses the opposite lead sign. It reads the top row's speed, and
 			// UpdatePaddleSpeed always gives both rows the same value.
@@ -282,20 +282,20 @@ public class KTGameController : MonoBehaviour {
 		
 		if (find) {
 			Rect heroRect = ROHelper.Rect(hero.GetComponent<BoxCollider2D>().bounds);
-			heroRect.center = tarGetPos;
+			heroRect.center = targetPos;
 			Rect findRect = ROHelper.Rect(find.GetComponent<MeshRenderer>().bounds);
 			if (heroRect.min.x< findRect.min.x)
 			{
 				Vector3 hePos = (Vector3)heroRect.center;
 				hePos.x = findRect.min.x + heroRect.width/2f;
-				tarGetPos = hePos;
+				targetPos = hePos;
 			}
 			
 			if(heroRect.max.x > findRect.max.x)
 			{
 				Vector3 hePos = (Vector3)heroRect.center;
 				hePos.x = findRect.max.x - heroRect.width/2f;
-				tarGetPos = hePos;
+				targetPos = hePos;
 			}
 		}
 		
@@ -307,9 +307,9 @@ public class KTGameController : MonoBehaviour {
 			{
 				move=-move;
 				
-				tarGetPos.y += move;
+				targetPos.y += move;
 			}else{
-				tarGetPos.y += move;
+				targetPos.y += move;
 			}
 			
 			find.transform.DOLocalMoveY(move,0.1f,false).SetDelay(time * 0.7f).OnComplete(
@@ -325,10 +325,10 @@ public class KTGameController : MonoBehaviour {
 			float sp = dis / time;
 			float outDis = 8;
 			if(toUp){
-				tarGetPos.y += outDis;
+				targetPos.y += outDis;
 				time += outDis / sp;
 			}else{
-				tarGetPos.y -= outDis;
+				targetPos.y -= outDis;
 				time += outDis / sp;
 			}
 			
@@ -339,8 +339,8 @@ public class KTGameController : MonoBehaviour {
 		hero.visual.transform.parent.DOKill ();
 		// Stretches the hero vertically at takeoff. The tween after landing restores scale 1.
 		hero.visual.transform.parent.localScale = new Vector3 (0.8f, 1.3f, 1f);
-		tarGetPos.x = hero.transform.position.x;
-		yield return (hero.transform.DOMove (tarGetPos, time, false)).WaitForCompletion ();
+		targetPos.x = hero.transform.position.x;
+		yield return (hero.transform.DOMove (targetPos, time, false)).WaitForCompletion ();
 		hero.smokeParticle.emissionRate = 0;
 		int spriteindex = PlayerPrefs.GetInt (RKLogicManager.USER_SELECTED_CHARACTER_INDEX, 0);
 		// Character indexes 16, 17 and 18 each switch on their own particle effect after landing.
@@ -791,7 +791,7 @@ public class KTGameController : MonoBehaviour {
 				// The field is deactivated 0.2 s after the fade-out starts.
 				Sequence sq = DOTween.Sequence();
 				sq.AppendInterval(0.2f);
-				sq.AppendCallback(fb);
+				sq.AppendCallback(HideBombField);
 			}
 		}
 	}
@@ -869,14 +869,14 @@ public class KTGameController : MonoBehaviour {
 		
 		bool canBePlaced = false;
 
-		int tes = 0;
+		int tries = 0;
 		Vector3 result = new Vector3 (999, 999, 999);
 		// Up to 100 random tries for a spot at least 2.5 units from the coin and every bomb. If
 		// none is found, the result is (999, 999, 999).
-		while (canBePlaced == false && tes < 100) {
+		while (canBePlaced == false && tries < 100) {
 			result = GetARandomPositionForItem();
 			
-			tes ++;
+			tries ++;
 			
 			float dis = 2.5f;
 			canBePlaced = true;
@@ -1021,7 +1021,7 @@ public class KTGameController : MonoBehaviour {
 		bottomLine.toRight = !bottomLine.toRight;
 	}
 	
-	private void fb(){
+	private void HideBombField(){
 				bombField.gameObject.SetActive(false);
 	}
 }

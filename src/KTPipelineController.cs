@@ -60,8 +60,8 @@ public class KTPipelineController : MonoBehaviour {
 		Bounds view = ROHelper.ViewPortInCamWorldBounds (null);
 		foreach (Transform p in paddles) {
 			Bounds b = p.GetComponent<MeshRenderer> ().bounds;
-			bool out_ = toRight ? b.min.x > view.max.x : b.max.x < view.min.x;
-			if (!out_) {
+			bool isOut = toRight ? b.min.x > view.max.x : b.max.x < view.min.x;
+			if (!isOut) {
 				continue;
 			}
 			float end = p.position.x;

@@ -510,9 +510,9 @@ public class RKUIManager : MonoBehaviour {
 				}
 			}
 			if (availableMissions.Count > 0) {
-				int miss = availableMissions[UnityEngine.Random.Range(0, availableMissions.Count)];
+				int mission = availableMissions[UnityEngine.Random.Range(0, availableMissions.Count)];
 				StartCoroutine(ScrollMissionOut());
-				homeMissionDesBar.GetComponentInChildren<Text>().text = LeanLocalization.GetTranslationText("Mission:") + RKLogicManager.GetInstance().GetMissionDes(miss);
+				homeMissionDesBar.GetComponentInChildren<Text>().text = LeanLocalization.GetTranslationText("Mission:") + RKLogicManager.GetInstance().GetMissionDes(mission);
 			} else {
 				homeMissionDesBar.gameObject.SetActive(false);
 			}

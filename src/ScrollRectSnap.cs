@@ -102,14 +102,14 @@ public class ScrollRectSnap : MonoBehaviour
                 tarAlpha = 1;
             }
 
-            float scale = 0.3f;
+            float scaleVelocity = 0.3f;
             // Snaps exactly to the target scale once within 0.03 to stop endless tiny damping
             // steps.
             if (!tarScale.FloatsNearValue(transform.localScale.x, 0.03f))
             {
                 // The velocity restarts at 0.3 every frame instead of carrying over between
                 // frames.
-                float x = Mathf.SmoothDamp(transform.localScale.x, tarScale, ref scale, 0.1f);
+                float x = Mathf.SmoothDamp(transform.localScale.x, tarScale, ref scaleVelocity, 0.1f);
                 transform.localScale = new Vector3(x, x, 1f);
             }
             else
@@ -118,9 +118,9 @@ public class ScrollRectSnap : MonoBehaviour
             }
             tk2dSprite sprite = transform.GetComponentInChildren<tk2dSprite>();
 
-            float ddd = 0.3f;
+            float alphaVelocity = 0.3f;
             Color col = sprite.color;
-            col.a = Mathf.Min(1, Mathf.SmoothDamp(col.a, tarAlpha, ref ddd, 0.3f));
+            col.a = Mathf.Min(1, Mathf.SmoothDamp(col.a, tarAlpha, ref alphaVelocity, 0.3f));
             sprite.color = col;
         }
     }

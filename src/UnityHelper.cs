@@ -283,7 +283,7 @@ public class UnityHelper : MonoBehaviour
 	}
 	#endregion
 	
-	#region 广告条
+	#region 插屏广告
 	public static void Unity_PopAD ()
 	{
 		Logger.LogError ("----------Unity_PopAD():");
@@ -296,7 +296,7 @@ public class UnityHelper : MonoBehaviour
 	}
 	#endregion
 	
-	#region 插屏广告
+	#region 广告条
 	
 	
 	public static void Unity_BannerAD ()

@@ -30,11 +30,11 @@ namespace TorsaVo
         /// Holds the yyyyMMdd date of the last counter reset; a different date clears both
         /// counters.
         /// </summary>
-        string KEY_SHOW_AD_DATA = "kitty_show_ad_data";
+        string KEY_SHOW_AD_DATE = "kitty_show_ad_data";
         string KEY_SHOW_AD_INTERSTITIAL_TIMES = "kitty_show_interstitial_times";
         string KEY_SHOW_AD_BANNER_TIME = "kitty_show_ad_banner_time";
         
-        string showAdData = String.Empty;
+        string showAdDate = String.Empty;
         /// <summary>
         /// Boxed ints indexed by banner window id; it must hold an entry per window before
         /// SaveBannerTime or GetBannerTime index it.
@@ -142,12 +142,12 @@ namespace TorsaVo
 
             // Reset runs only when the stored date differs from today, so counters persist across
             // restarts within one day.
-            showAdData = PlayerPrefs.GetString(KEY_SHOW_AD_DATA, String.Empty);
-            string curData = DateTime.Now.ToString("yyyyMMdd");
-            if (curData != showAdData)
+            showAdDate = PlayerPrefs.GetString(KEY_SHOW_AD_DATE, String.Empty);
+            string curDate = DateTime.Now.ToString("yyyyMMdd");
+            if (curDate != showAdDate)
             {
                 //日期不同
-                PlayerPrefs.SetString(KEY_SHOW_AD_DATA, curData);
+                PlayerPrefs.SetString(KEY_SHOW_AD_DATE, curDate);
                 PlayerPrefs.SetInt(KEY_SHOW_AD_INTERSTITIAL_TIMES, 0);
                 PlayerPrefs.SetString(KEY_SHOW_AD_BANNER_TIME, "0/0/0");
             }
