@@ -286,14 +286,14 @@ public class KTGameController : MonoBehaviour {
 			Rect findRect = ROHelper.Rect(find.GetComponent<MeshRenderer>().bounds);
 			if (heroRect.min.x< findRect.min.x)
 			{
-				Vector3 hePos = (Vector3)heroRect.center;
+				Vector3 hePos = heroRect.center;
 				hePos.x = findRect.min.x + heroRect.width/2f;
 				targetPos = hePos;
 			}
 			
 			if(heroRect.max.x > findRect.max.x)
 			{
-				Vector3 hePos = (Vector3)heroRect.center;
+				Vector3 hePos = heroRect.center;
 				hePos.x = findRect.max.x - heroRect.width/2f;
 				targetPos = hePos;
 			}
@@ -882,13 +882,13 @@ public class KTGameController : MonoBehaviour {
 			canBePlaced = true;
 			
 			//Test Current Coins
-			if (currentCoin != null && Vector2.Distance ((Vector2)result, (Vector2)currentCoin.position) < dis) {
+			if (currentCoin != null && Vector2.Distance (result, currentCoin.position) < dis) {
 				canBePlaced = false;
 			} else{
 				for(int i = 0; i < currentBombs.Count; ++i)
 				{
 					Transform tt = currentBombs[i];
-					if(Vector2.Distance((Vector2)result,(Vector2)tt.position)<dis)
+					if(Vector2.Distance(result,tt.position)<dis)
 					{
 						canBePlaced = false;
 						break;
@@ -910,8 +910,7 @@ public class KTGameController : MonoBehaviour {
 		
 		// Spawn x is clamped to the range -4.07 to 6.16 whatever the view width.
 		xx = Mathf.Min (Mathf.Max (xx, -4.07f), 6.16f);
-		Vector3 ppp  = new Vector3(xx,0.73f,-2.5f);
-		return ppp;
+		return new Vector3(xx,0.73f,-2.5f);
 		
 	}
 	

@@ -53,7 +53,7 @@ public class ROConfirmController : MonoBehaviour {
 		ROWindowsHelper.getInstance().ShowMenuAndLayBlackLayerNoAnimation( this.transform, layerOrder );
 		
 		this.GetComponent< RectTransform >().anchoredPosition = new Vector2( 0, 0 );
-		this.transform.transform.localScale = new Vector3( 0, 0, 1 );
+		this.transform.localScale = new Vector3( 0, 0, 1 );
 		// SetUpdate(true) lets the pop-in run even when Time.timeScale is 0.
 		this.transform.DOScale( 1, 0.3f ).SetEase( Ease.OutBack ).SetUpdate( true );
 	}
@@ -68,7 +68,7 @@ public class ROConfirmController : MonoBehaviour {
 	}
 	
 	public void DismissWindow() {
-		this.transform.transform.localScale = new Vector3( 1, 1, 1 );
+		this.transform.localScale = new Vector3( 1, 1, 1 );
 		// Destroys the window once the shrink finishes, so each instance is shown only once.
 		this.transform.DOScale( 0, 0.3f ).SetEase( Ease.InBack ).SetUpdate( true ).OnComplete( () => {
 			ROWindowsHelper.getInstance().DismissMenuAndLayBlackLayerNoAnimation( this.transform, false );

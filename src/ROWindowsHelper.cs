@@ -48,7 +48,6 @@ public class ROWindowsHelper : MonoBehaviour {
 	public void ShowMenuAndLayBlackLayerWithAnimation (Transform menu, int sortingOrder, bool isIndependentUpdate = false, float blackOpacity = 0.7f) {
 		menu.GetComponent<CanvasGroup>().alpha = 0;
 		menu.GetComponent<CanvasGroup>().DOFade(1, 0.2f).SetUpdate(isIndependentUpdate);
-		Vector3 tilde = Vector3.one;
 		// Whatever scale this branch sets is overwritten just below, so the menu always starts its
 		// pop from zero scale.
 		if (menu.GetComponent<ROLayoutAdjuster>()) {

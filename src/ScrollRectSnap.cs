@@ -175,7 +175,6 @@ public class ScrollRectSnap : MonoBehaviour
 
     public void MovePrevious()
     {
-        int childNum = scroll.content.childCount;
         if (tarIndex - 1 > -1)
         {
             tarIndex = tarIndex - 1;

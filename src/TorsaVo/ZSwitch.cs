@@ -286,8 +286,7 @@ namespace TorsaVo
             TimeSpan atime = System.DateTime.Now - startShowBannerTime;
             // Example: 100 stored seconds plus 30 elapsed returns 130; the value is not saved
             // until endShow_Banner.
-            int totalTime = (int)times[id] + (int)atime.TotalSeconds;
-            return totalTime;
+            return (int)times[id] + (int)atime.TotalSeconds;
         }
 
         void updateBanner()
