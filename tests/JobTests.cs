@@ -6,7 +6,7 @@ using Xunit;
 public class JobTests : Play
 {
 	[Fact]
-	public void Job01_LoadingScreenGoesOnToTheGame()
+	public void LoadingScreenGoesOnToTheGame()
 	{
 		Application.LoadLevel(0);
 		Host.Run(1f);
@@ -19,7 +19,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job02_HomeScreenAndReadyGoCountdown()
+	public void HomeScreenAndReadyGoCountdown()
 	{
 		LoadGame();
 		Assert.Contains("Start", Screen());
@@ -35,7 +35,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job03_JumpingLandsScoresAndSpeedsUp()
+	public void JumpingLandsScoresAndSpeedsUp()
 	{
 		StartRound();
 		Jump();
@@ -49,7 +49,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job04_CoinOnTheWayIsCollected()
+	public void CoinOnTheWayIsCollected()
 	{
 		StartRound();
 		Transform coin = Game.currentCoin;
@@ -60,7 +60,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job05_SpikesRiseByLevelAndKill()
+	public void SpikesRiseByLevelAndKill()
 	{
 		StartRound();
 		for (int i = 0; i < 11; i++) Jump();
@@ -78,7 +78,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job06_MissEndsTheRoundWithBestScore()
+	public void MissEndsTheRoundWithBestScore()
 	{
 		StartRound();
 		Jump();
@@ -92,7 +92,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job07_PauseResumeHomeAndReplay()
+	public void PauseResumeHomeAndReplay()
 	{
 		StartRound();
 		Click("Pause");
@@ -119,7 +119,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job08_SettingsMusicSoundHowToPlayAbout()
+	public void SettingsMusicSoundHowToPlayAbout()
 	{
 		LoadGame();
 		Click("Settings");
@@ -145,7 +145,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job09_ShopBrowseSelectAndBuyWithCoins()
+	public void ShopBrowseSelectAndBuyWithCoins()
 	{
 		PlayerPrefs.SetInt(RKLogicManager.USER_COINS, 120);
 		LoadGame();
@@ -169,7 +169,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job10_PacketBuyEndsUnpaid()
+	public void PacketBuyEndsUnpaid()
 	{
 		LoadGame();
 		Click("Shop");
@@ -185,7 +185,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job11_GiftVideoShareAndMissionBar()
+	public void GiftVideoShareAndMissionBar()
 	{
 		LoadGame();
 		Assert.Contains("Mission: ", Screen());
@@ -208,7 +208,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job12_ChristmasGiftThemeAndBack()
+	public void ChristmasGiftThemeAndBack()
 	{
 		LoadGame();
 		// the Christmas date of the button is past, so the gift can be opened
@@ -232,7 +232,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job13_SwitchServerTurnsAdsOnAndFifthRoundShowsInterstitial()
+	public void SwitchServerTurnsAdsOnAndFifthRoundShowsInterstitial()
 	{
 		var server = SwitchServer.Serve("http://127.0.0.1:18406/", Path.Combine(System.AppContext.BaseDirectory, "switches.json"));
 		try
@@ -256,7 +256,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job14_EscapeOpensQuitDialog()
+	public void EscapeOpensQuitDialog()
 	{
 		LoadGame();
 		Host.PressKey(KeyCode.Escape);
@@ -274,7 +274,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job15_SwimmersScrollingAndFps()
+	public void SwimmersScrollingAndFps()
 	{
 		LoadGame();
 		var gen = Game.ccdGen;
@@ -298,7 +298,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job16_RatePageOpensTheStore()
+	public void RatePageOpensTheStore()
 	{
 		LoadGame();
 		Click("Rate");
@@ -306,7 +306,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Job17_HeapPopsGreatestFirstAndSingletonFindsSceneObject()
+	public void HeapPopsGreatestFirstAndSingletonFindsSceneObject()
 	{
 		var heap = new ProD.Heap<int>();
 		foreach (int i in new[] { 4, 9, 1, 7, 9, 3 }) heap.Push(i);
